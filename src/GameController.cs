@@ -113,7 +113,7 @@ public class GameController : MonoBehaviour
         xPos = new float[] { GetXPos(146f), GetXPos(208f), GetXPos(270f), GetXPos(332f), GetXPos(394f), GetXPos(456f), GetXPos(518f), GetXPos(580f), GetXPos(642f), GetXPos(704f) };
         // Row 0 is the bottom row and row 9 the top; setYpos flips the top-down reference values
         // into bottom-up screen y.
-        yPos = new float[] { setYpos(643f), setYpos(581f), setYpos(519f), setYpos(457f), setYpos(395f), setYpos(333f), setYpos(271f), setYpos(209f), setYpos(127f), setYpos(85f) };
+        yPos = new float[] { setYpos(643f), setYpos(581f), setYpos(519f), setYpos(457f), setYpos(395f), setYpos(333f), setYpos(271f), setYpos(209f), setYpos(147f), setYpos(85f) };
 
         Player1.transform.position = ScreenToWorld(xPos[0], yPos[0]);
         Player2.transform.position = ScreenToWorld(xPos[0], yPos[0]);
