@@ -87,6 +87,11 @@ public abstract class Play : IDisposable
         return GameObject.Find(path).GetComponent<TextMesh>().text;
     }
 
+    protected static string WinText()
+    {
+        return GameObject.Find("WinScreen/PlayerWin").GetComponent<UnityEngine.UI.Text>().text;
+    }
+
     /// <summary>
     /// Starts one of GameController's own coroutines, as its Update does.
     /// </summary>
@@ -279,7 +284,7 @@ public class GameTests : Play
         Begin(game, "MovePlayer1", 6, game.Player1, 6, 9);
         Run(4);
         AssertOn(game, game.Player1, 0, 9);
-        Assert.Equal("PLAYER 1 WIN", GameObject.Find("WinScreen/PlayerWin").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal("PLAYER 1 WIN", WinText());
         string shown = Printed();
         Assert.Contains("[sound] WinSounds", shown);
         Assert.Contains("[ad] interstitial shown", shown);
@@ -291,7 +296,7 @@ public class GameTests : Play
 
         Begin(game, "MovePlayer1", 1, game.Player2, 1, 9);
         Run(2);
-        Assert.Equal("PLAYER 2 WIN", GameObject.Find("WinScreen/PlayerWin").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal("PLAYER 2 WIN", WinText());
     }
 
     [Fact]

@@ -113,7 +113,7 @@ public class OnlineTests : Play, RealTimeMultiplayerListener
             Run(6);
         }
         AssertOn(game, game.Player2, 0, 9);
-        Assert.Equal("YOU LOST", GameObject.Find("WinScreen/PlayerWin").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal("YOU LOST", WinText());
         Assert.DoesNotContain("[ad] interstitial", Printed());
     }
 
@@ -129,7 +129,7 @@ public class OnlineTests : Play, RealTimeMultiplayerListener
         Assert.Equal(MultiplayerController.Instance.MyName + "'s TURN", Text("playerTurn/text"));
         Begin(game, "MovePlayer1", 6, game.Player1, 6, 9);
         Run(4);
-        Assert.Equal("YOU WIN", GameObject.Find("WinScreen/PlayerWin").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal("YOU WIN", WinText());
 
         Send("play again");
         Assert.NotNull(GameObject.Find("WinScreen/ReplayPanel"));
