@@ -13,11 +13,15 @@ public class FullAds : MonoBehaviour
     }
 
     /// <summary>
-    /// Replaces the previous interstitial, so call again after each show to have the next one
-    /// ready.
+    /// Destroys the previous interstitial and loads a new one, so call again after each show to
+    /// have the next one ready.
     /// </summary>
     public void LoadAds()
     {
+        if (interstitial != null)
+        {
+            interstitial.Destroy();
+        }
         interstitial = new InterstitialAd("ca-app-pub-XXXXXXXXXXXXXXXX/INTERSTITIAL_AD_UNIT_ID");
         AdRequest request = new AdRequest.Builder()
                 .Build();
@@ -35,6 +39,13 @@ public class FullAds : MonoBehaviour
 
         }
 
+    }
+    void OnDestroy()
+    {
+        if (interstitial != null)
+        {
+            interstitial.Destroy();
+        }
     }
     // Update is called once per frame
     void Update()

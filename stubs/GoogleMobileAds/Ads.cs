@@ -66,5 +66,13 @@ namespace GoogleMobileAds.Api
             Console.WriteLine("[ad] interstitial shown");
             loaded = false;
         }
+
+        /// <summary>
+        /// Releases the ad; a destroyed ad no longer shows.
+        /// </summary>
+        public void Destroy()
+        {
+            loaded = false;
+        }
     }
 }

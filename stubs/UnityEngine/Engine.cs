@@ -193,7 +193,7 @@ namespace UnityEngine
             }
         }
 
-        private static void Call(MonoBehaviour script, string message)
+        internal static void Call(MonoBehaviour script, string message)
         {
             MethodInfo method = script.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             if (method != null)
@@ -258,6 +258,10 @@ namespace UnityEngine
             o.destroyed = true;
             foreach (Component c in o.components)
             {
+                if (c is MonoBehaviour script && script.awoken)
+                {
+                    Engine.Call(script, "OnDestroy");
+                }
                 c.destroyed = true;
             }
         }
