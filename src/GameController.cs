@@ -381,13 +381,13 @@ public class GameController : MonoBehaviour
         if (isMyTurn)
         {
             GameObject.Find("Player1Box/score").GetComponent<TextMesh>().text = "" + diceVal;
-            StartCoroutine(MovePlayer1(diceVal, Player1, x1, y1));
+            StartCoroutine(MovePlayer(diceVal, Player1, x1, y1));
 
         }
         else
         {
             GameObject.Find("Player2Box/score").GetComponent<TextMesh>().text = "" + diceVal;
-            StartCoroutine(MovePlayer1(diceVal, Player2, x2, y2));
+            StartCoroutine(MovePlayer(diceVal, Player2, x2, y2));
 
         }
         GameObject.Find("DiceSounds").GetComponent<AudioSource>().Stop();
@@ -396,7 +396,7 @@ public class GameController : MonoBehaviour
     /// Moves a piece one square per half second along a zig-zag: even rows go right, odd rows left,
     /// and leaving a row's end climbs one row at the same column. Square (0,9) is the finish.
     /// </summary>
-    IEnumerator MovePlayer1(int val, GameObject plr, int a, int b)
+    IEnumerator MovePlayer(int val, GameObject plr, int a, int b)
     {
         SetGlowPos(val, a, b);
         yield return new WaitForSeconds(0.2f);
@@ -696,7 +696,7 @@ public class GameController : MonoBehaviour
 
     }
     /// <summary>
-    /// Walks the same path as MovePlayer1 to put the glow on the landing square before the piece
+    /// Walks the same path as MovePlayer to put the glow on the landing square before the piece
     /// moves; both must stay in step.
     /// </summary>
     private void SetGlowPos(int val, int a, int b)

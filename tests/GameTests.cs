@@ -195,13 +195,13 @@ public class GameTests : Play
         Assert.Equal("PLAYER 1 TURN", Text("playerTurn/text"));
 
         // Odd rows run left and climb at column 0; row 8 lies half way between rows 7 and 9.
-        Begin(game, "MovePlayer1", 1, game.Player1, 0, 7);
+        Begin(game, "MovePlayer", 1, game.Player1, 0, 7);
         Run(1.5f);
         AssertOn(game, game.Player1, 0, 8);
         Assert.Equal((game.yPos[7] + game.yPos[9]) / 2, game.Player1.transform.position.y);
 
         Printed();
-        Begin(game, "MovePlayer1", 5, game.Player2, 4, 9);
+        Begin(game, "MovePlayer", 5, game.Player2, 4, 9);
         Run(3);
         AssertOn(game, game.Player2, 4, 9);
         string moved = Printed();
@@ -232,7 +232,7 @@ public class GameTests : Play
                 game = NewGame(2, jump[0]);
             }
             Printed();
-            Begin(game, "MovePlayer1", 1, game.Player1, jump[1], jump[2]);
+            Begin(game, "MovePlayer", 1, game.Player1, jump[1], jump[2]);
             Run(1.5f);
             AssertOn(game, game.Player1, jump[3], jump[4]);
             string sounds = Printed();
@@ -281,7 +281,7 @@ public class GameTests : Play
         GameController game = NewGame(2, 1);
         Run(9);
         Printed();
-        Begin(game, "MovePlayer1", 6, game.Player1, 6, 9);
+        Begin(game, "MovePlayer", 6, game.Player1, 6, 9);
         Run(4);
         AssertOn(game, game.Player1, 0, 9);
         Assert.Equal("PLAYER 1 WIN", WinText());
@@ -294,7 +294,7 @@ public class GameTests : Play
         Assert.Equal(time, Text("Timer"));
         Assert.DoesNotContain("DiceSounds", Printed());
 
-        Begin(game, "MovePlayer1", 1, game.Player2, 1, 9);
+        Begin(game, "MovePlayer", 1, game.Player2, 1, 9);
         Run(2);
         Assert.Equal("PLAYER 2 WIN", WinText());
     }
@@ -303,7 +303,7 @@ public class GameTests : Play
     public void RestartPlaysAgainAtOnceHomeReturnsToTheMenuAndRateOpensTheStore()
     {
         GameController game = NewGame(2, 3);
-        Begin(game, "MovePlayer1", 2, game.Player1, 0, 0);
+        Begin(game, "MovePlayer", 2, game.Player1, 0, 0);
         Run(2);
         game.RestartGame();
         Run(3 * Step);

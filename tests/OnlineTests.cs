@@ -127,7 +127,7 @@ public class OnlineTests : Play, RealTimeMultiplayerListener
         GameController game = Meet();
         Run(4);
         Assert.Equal(MultiplayerController.Instance.MyName + "'s TURN", Text("playerTurn/text"));
-        Begin(game, "MovePlayer1", 6, game.Player1, 6, 9);
+        Begin(game, "MovePlayer", 6, game.Player1, 6, 9);
         Run(4);
         Assert.Equal("YOU WIN", WinText());
 
