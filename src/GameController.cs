@@ -57,8 +57,8 @@ public class GameController : MonoBehaviour
     private int diff;
     private int mod;
 
-    private string Name1;
-    private string Name2;
+    private string firstPlayerId;
+    private string secondPlayerId;
     private string myId;
 
     private float tX;
@@ -86,8 +86,8 @@ public class GameController : MonoBehaviour
         }
         if (PlayerPrefs.GetInt("Mode") == 3)
         {
-            Name1 = MultiplayerController.Instance.firstPlayerId;
-            Name2 = MultiplayerController.Instance.secondPlayerId;
+            firstPlayerId = MultiplayerController.Instance.firstPlayerId;
+            secondPlayerId = MultiplayerController.Instance.secondPlayerId;
             myId = MultiplayerController.Instance.GetMyParticipantId();
             GameObject.Find("Player1Box/name").GetComponent<TextMesh>().text = "" + MultiplayerController.Instance.MyName;
             GameObject.Find("Player2Box/name").GetComponent<TextMesh>().text = "" + MultiplayerController.Instance.OtherPlayerName;
@@ -154,8 +154,8 @@ public class GameController : MonoBehaviour
         if (PlayerPrefs.GetInt("Mode") == 3)
         {
             isRolling = true;
-		    if (myId == Name1) {
-                Debug.Log("First Player : " + Name1 + " : Second Player : " + Name2);
+		    if (myId == firstPlayerId) {
+                Debug.Log("First Player : " + firstPlayerId + " : Second Player : " + secondPlayerId);
 			    isMyTurn = true;
 			    finger = true;
                 GameObject.Find("playerTurn/text").GetComponent<TextMesh>().text = MultiplayerController.Instance.MyName+"'s TURN";
