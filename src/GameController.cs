@@ -111,9 +111,9 @@ public class GameController : MonoBehaviour
         // Column centres, 62 reference pixels apart, scaled to the screen width; column 0 is at
         // the left.
         xPos = new float[] { GetXPos(146f), GetXPos(208f), GetXPos(270f), GetXPos(332f), GetXPos(394f), GetXPos(456f), GetXPos(518f), GetXPos(580f), GetXPos(642f), GetXPos(704f) };
-        // Row 0 is the bottom row and row 9 the top; setYpos flips the top-down reference values
-        // into bottom-up screen y.
-        yPos = new float[] { setYpos(643f), setYpos(581f), setYpos(519f), setYpos(457f), setYpos(395f), setYpos(333f), setYpos(271f), setYpos(209f), setYpos(147f), setYpos(85f) };
+        // Row 0 is the bottom row and row 9 the top; GetFlippedYPos flips the top-down reference
+        // values into bottom-up screen y.
+        yPos = new float[] { GetFlippedYPos(643f), GetFlippedYPos(581f), GetFlippedYPos(519f), GetFlippedYPos(457f), GetFlippedYPos(395f), GetFlippedYPos(333f), GetFlippedYPos(271f), GetFlippedYPos(209f), GetFlippedYPos(147f), GetFlippedYPos(85f) };
 
         Player1.transform.position = ScreenToWorld(xPos[0], yPos[0]);
         Player2.transform.position = ScreenToWorld(xPos[0], yPos[0]);
@@ -233,7 +233,7 @@ public class GameController : MonoBehaviour
     }
 
 
-    public float setYpos(float val)
+    public float GetFlippedYPos(float val)
     {
         // Scales a y measured down from the top of a 768-tall layout and flips it. Example: on a
         // 1536-tall screen, 643 gives 1536 - 1286 = 250.
