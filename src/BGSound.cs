@@ -1,16 +1,16 @@
 using UnityEngine;
 public class BGSound : MonoBehaviour
 {
-    public static BGSound i;
+    public static BGSound Instance;
     /// <summary>
     /// First instance becomes the shared one and survives scene loads; any later copy, such as from
     /// reloading the scene, destroys itself so the music never doubles.
     /// </summary>
     void Awake()
     {
-        if (!i)
+        if (!Instance)
         {
-            i = this;
+            Instance = this;
             GameObject.Find("BGSound").GetComponent<AudioSource>().Play();
             DontDestroyOnLoad(gameObject);
         }

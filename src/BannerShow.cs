@@ -3,16 +3,16 @@ using GoogleMobileAds.Api;
 using GoogleMobileAds;
 public class BannerShow : MonoBehaviour
 {
-    public static BannerShow i;
+    public static BannerShow Instance;
     public BannerView bannerView;
     // Use this for initialization
     void Awake()
     {
         // Keeps a single banner across scene loads; a second copy is destroyed rather than
         // requesting another banner.
-        if (!i)
+        if (!Instance)
         {
-            i = this;
+            Instance = this;
             bannerView = new BannerView("ca-app-pub-XXXXXXXXXXXXXXXX/BANNER_AD_UNIT_ID", AdSize.SmartBanner, AdPosition.Bottom
               );
             AdRequest request = new AdRequest.Builder().Build();

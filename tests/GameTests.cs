@@ -325,23 +325,23 @@ public class GameTests : Play
     {
         PlayerPrefs.SetString("Sound", string.Empty);
         MenuController menu = Menu();
-        BGSound music = BGSound.i;
+        BGSound music = BGSound.Instance;
         Assert.Equal("On", PlayerPrefs.GetString("Sound"));
         Printed();
         menu = Menu();
-        Assert.Same(music, BGSound.i);
-        Assert.True(BGSound.i);
+        Assert.Same(music, BGSound.Instance);
+        Assert.True(BGSound.Instance);
         Assert.DoesNotContain("BGSound", Printed());
 
         menu.SoundButton();
         Run(Step);
-        Assert.True(BGSound.i.GetComponent<AudioSource>().mute);
+        Assert.True(BGSound.Instance.GetComponent<AudioSource>().mute);
         Printed();
         GameObject.Find("ClickSound").GetComponent<ClickSound>().Audioplay();
         Assert.Equal(string.Empty, Printed());
         menu.SoundButton();
         Run(Step);
-        Assert.False(BGSound.i.GetComponent<AudioSource>().mute);
+        Assert.False(BGSound.Instance.GetComponent<AudioSource>().mute);
         Printed();
         GameObject.Find("ClickSound").GetComponent<ClickSound>().Audioplay();
         Assert.Contains("[sound] ClickSound", Printed());
@@ -351,11 +351,11 @@ public class GameTests : Play
     public void OneBannerStaysAndTheInterstitialShowsAtStartAndReloads()
     {
         Menu();
-        BannerShow banner = BannerShow.i;
+        BannerShow banner = BannerShow.Instance;
         Assert.True(banner);
         Printed();
         NewGame(2, 1);
-        Assert.Same(banner, BannerShow.i);
+        Assert.Same(banner, BannerShow.Instance);
         string shown = Printed();
         Assert.DoesNotContain("[ad] banner", shown);
         Assert.Equal(2, shown.Split("[ad] interstitial shown").Length);
