@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class Jugnu : MonoBehaviour
 {
-    GameObject tr;
+    GameObject clone;
     float scl;
     void Start()
     {
@@ -13,11 +13,11 @@ public class Jugnu : MonoBehaviour
         {
             for (int i = 0; i < 50; i++)
             {
-                tr = Instantiate(gameObject);
-                tr.transform.SetParent(GameObject.Find("JugnuMain").transform);
-                tr.transform.position = new Vector3(Random.Range(-7.0f, 7.0f), Random.Range(-5.0f, 5.0f), 0);
+                clone = Instantiate(gameObject);
+                clone.transform.SetParent(GameObject.Find("JugnuMain").transform);
+                clone.transform.position = new Vector3(Random.Range(-7.0f, 7.0f), Random.Range(-5.0f, 5.0f), 0);
                 scl = Random.Range(0.5f, 1f);
-                tr.transform.localScale = new Vector3(scl, scl, 1);
+                clone.transform.localScale = new Vector3(scl, scl, 1);
             }
         }
     }
